@@ -103,7 +103,7 @@ public class CombatHealth : MonoBehaviour
         }
     }
 
-    public void DoDamage(int amount, bool ignoreShield)
+    public void DoDamage(int amount, bool ignoreShield = false)
     {
         if (!damageable)
             return;

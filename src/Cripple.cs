@@ -11,7 +11,7 @@ public class Cripple : DamageCard
     protected override void CardAction()
     {
         DoDamage();
-        CombatEvents.RaiseDrawCard(cardGivenToPlayer);
+        CombatEvents.RaiseDrawCard(cardGivenToPlayer, true);
     }
     
     public override string UpdateCardDescription(CombatEntity user)

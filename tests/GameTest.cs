@@ -1,0 +1,79 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from a fresh engine, with the game's static state as a new process has it,
+/// and drives the game through the example host.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    private static Dictionary<FieldInfo, object> initialStatics;
+
+    protected readonly List<string> Log = new List<string>();
+    private readonly StringWriter screen = new StringWriter();
+    private readonly Host host;
+
+    protected GameTest()
+    {
+        Engine.Reset();
+        RestoreStatics();
+        Application.printLog = false;
+        Application.logMessageReceived += Record;
+        host = new Host(screen);
+    }
+
+    public void Dispose() => Application.logMessageReceived -= Record;
+
+    private void Record(string text, string stackTrace, LogType type) =>
+        Log.Add(type == LogType.Log ? text : $"{type}: {text}");
+
+    private static void RestoreStatics()
+    {
+        IEnumerable<FieldInfo> fields = typeof(CombatEvents).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            .Where(f => !f.IsLiteral && !f.IsInitOnly);
+        if (initialStatics == null)
+        {
+            initialStatics = fields.ToDictionary(f => f, f => f.GetValue(null));
+            return;
+        }
+
+        foreach (KeyValuePair<FieldInfo, object> pair in initialStatics)
+        {
+            pair.Key.SetValue(null, pair.Value is ICollection ? Activator.CreateInstance(pair.Value.GetType()) : pair.Value);
+        }
+    }
+
+    protected static GameAssets Assets => GameAssets.Current;
+
+    protected void Boot(string scene, int seed = 1) => Host.Boot(scene, seed);
+
+    /// <summary>Host commands, one a line, as typed into the example.</summary>
+    protected void Run(params string[] commands)
+    {
+        foreach (string command in commands) host.Execute(command);
+    }
+
+    protected string Screen()
+    {
+        screen.GetStringBuilder().Clear();
+        host.Show();
+        return screen.ToString();
+    }
+
+    protected static GameObject Find(string name) => Host.Find(name);
+
+    protected static T Find<T>(string name) => Host.Find(name).GetComponent<T>();
+
+    protected bool Logged(string text) => Log.Any(line => line.Contains(text));
+
+    protected void NoExceptions() => Assert.DoesNotContain(Log, line => line.StartsWith("Exception"));
+}
