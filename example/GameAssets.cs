@@ -110,7 +110,7 @@ public class GameAssets
         });
 
         PlayerPrefab = Combatant<CombatPlayer>("Player", "Hero", 30, true);
-        TestEnemyPrefab = Enemy("Skeleton", 40, new[] { "Claw", "Crippling Bite", "Crushing Blow", "Harden", "Hex" },
+        TestEnemyPrefab = Enemy("Skeleton", 24, new[] { "Claw", "Crippling Bite", "Crushing Blow", "Harden", "Hex" },
             new[] { 0, 1, 4 }, new[] { 2, 3 });
     }
 

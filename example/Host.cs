@@ -27,11 +27,12 @@ public class Host
     }
 
     /// <summary>A fresh engine with the project's assets and scenes, then the named scene.</summary>
-    public static void Boot(string scene, int seed)
+    public static void Boot(string scene, int seed, Action<GameAssets> arrange = null)
     {
         Engine.Reset();
         UnityEngine.Random.InitState(seed);
-        GameAssets.Load();
+        GameAssets assets = GameAssets.Load();
+        arrange?.Invoke(assets);
         Engine.RegisterScene(BattleScene, global::BattleScene.Build);
         Engine.StartScene(scene == "battle" ? BattleScene : int.Parse(scene));
     }

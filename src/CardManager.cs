@@ -62,8 +62,9 @@ public class CardManager : MonoBehaviour
             {
                 if (DiscardedCards.Count <= 0)
                 {
-                    // The draw below still runs with an empty list and will throw on the index.
+                    // Both piles are empty, so drawing stops here with a smaller hand.
                     Debug.LogError("Not enough discarded cards to make new drawable card pile.");
+                    break;
                 }
                 else
                 {

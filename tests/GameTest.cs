@@ -56,6 +56,13 @@ public abstract class GameTest : IDisposable
 
     protected void Boot(string scene, int seed = 1) => Host.Boot(scene, seed);
 
+    /// <summary>The battle scene with the player's deck set to these cards.</summary>
+    protected void Battle(params string[] deck) => Host.Boot("battle", 1, assets =>
+    {
+        assets.Inventory.cardInventoryList.Clear();
+        foreach (string card in deck) assets.Inventory.cardInventoryList.Add(assets.CardObjects[card]);
+    });
+
     /// <summary>Host commands, one a line, as typed into the example.</summary>
     protected void Run(params string[] commands)
     {

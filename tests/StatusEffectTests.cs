@@ -67,15 +67,15 @@ public class StatusEffectTests : GameTest
 
         health.DoDamage(3);
         Assert.Equal(2, shield.GetStacks());
-        Assert.Equal(40, health.healthPoints);
+        Assert.Equal(24, health.healthPoints);
 
         health.DoDamage(6);
-        Assert.Equal(36, health.healthPoints);
+        Assert.Equal(20, health.healthPoints);
         Assert.Empty(FindStatusEffect.FindShieldEffects(combat.enemy));
 
         AddEffect<ShieldStatusEffect>(combat.enemy, "Shield", 5);
         health.DoDamage(4, true);
-        Assert.Equal(32, health.healthPoints);
+        Assert.Equal(16, health.healthPoints);
         Assert.Equal(5, FindStatusEffect.FindShieldEffects(combat.enemy).Single().GetStacks());
     }
 }
