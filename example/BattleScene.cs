@@ -15,10 +15,10 @@ public static class BattleScene
         GameObject root = Root("Battle");
         Audio(root.transform);
         PlayerModel(root.transform);
-        GameObject cardGame = CardGame(root.transform, false, null);
+        GameObject cardGame = CardGame(root.transform, false);
         Obj("TestGame", root.transform).Add<TestGame>()
             .Set("game", cardGame)
-            .Set("combatManager", cardGame.GetComponent<CombatManager>())
+            .Set("combatManager", cardGame.GetComponentInChildren<CombatManager>(true))
             .Set("enemyPrefab", assets.TestEnemyPrefab);
         root.SetActive(true);
     }
@@ -31,7 +31,7 @@ public static class BattleScene
         return model;
     }
 
-    public static GameObject CardGame(Transform parent, bool useEnemySo, Transform cameraHolder)
+    public static GameObject CardGame(Transform parent, bool useEnemySo)
     {
         GameAssets assets = GameAssets.Current;
         GameObject game = Obj("CardGame", parent, 0, 0, false);
@@ -65,8 +65,10 @@ public static class BattleScene
         Banner<TurnBanner>("PlayerTurnBanner", t, "Your turn").Set("player", true);
         Banner<TurnBanner>("EnemyTurnBanner", t, "Enemy turn").Set("player", false);
 
-        CardManager cardManager = game.Add<CardManager>();
-        CombatManager combatManager = game.Add<CombatManager>();
+        // The managers come last, so that everything above has woken up when enabling the game starts a battle.
+        GameObject managers = Obj("Managers", t);
+        CardManager cardManager = managers.Add<CardManager>();
+        CombatManager combatManager = managers.Add<CombatManager>();
         combatManager.Set("useEnemySo", useEnemySo)
             .Set("playerPrefab", assets.PlayerPrefab)
             .Set("playerPoint", playerPoint)

@@ -17,6 +17,9 @@ public class GameAssets
     public GameObject TestEnemyPrefab;
     public GameObject CardSlotPrefab;
     public GameObject VfxPrefab;
+    public GameObject VisionPrefab;
+    public GameObject DugHolePrefab;
+    public ItemObject Amulet;
     public readonly Dictionary<string, GameObject> Cards = new Dictionary<string, GameObject>();
     public readonly Dictionary<string, GameObject> Effects = new Dictionary<string, GameObject>();
     public readonly Dictionary<string, CardObject> CardObjects = new Dictionary<string, CardObject>();
@@ -108,6 +111,27 @@ public class GameAssets
         {
             foreach (string card in deck) inventory.cardInventoryList.Add(CardObjects[card]);
         });
+
+        Amulet = Engine.LoadAsset<ItemObject>("Amulet", item =>
+        {
+            item.itemName = "Amulet of the Elder";
+            item.itemImage = Sprite("amulet");
+        });
+        DugHolePrefab = Prefab("DugHole");
+        DugHolePrefab.Add<MeshRenderer>();
+        VisionPrefab = Prefab("VisionCanvas");
+        VisionPrefab.Add<Canvas>();
+        GameObject vision = Obj("Vision", VisionPrefab.transform);
+        vision.Add<Animator>();
+        Img("VisionImage", vision.transform, Sprite("vision of the old ones"));
+        VisionStopper stopper = vision.Add<VisionStopper>();
+        stopper.AnimationClip = new AnimationClip { name = "Vision", length = 5 };
+        GameObject skipPanel = Obj("SkipPanel", vision.transform);
+        Text("SkipText", skipPanel.transform, "Hold E to skip");
+        SkipBehaviour skip = vision.Add<SkipBehaviour>();
+        skip.SkipPanel = skipPanel;
+        skip.progressSlider = Bar("SkipProgress", skipPanel.transform);
+        skip.visionStopper = stopper;
 
         PlayerPrefab = Combatant<CombatPlayer>("Player", "Hero", 30, true);
         TestEnemyPrefab = Enemy("Skeleton", 24, new[] { "Claw", "Crippling Bite", "Crushing Blow", "Harden", "Hex" },

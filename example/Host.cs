@@ -34,6 +34,7 @@ public class Host
         GameAssets assets = GameAssets.Load();
         arrange?.Invoke(assets);
         Engine.RegisterScene(BattleScene, global::BattleScene.Build);
+        Engine.RegisterScene(2, WorldScene.BuildOutdoor);
         Engine.StartScene(scene == "battle" ? BattleScene : int.Parse(scene));
     }
 
@@ -110,12 +111,13 @@ public class Host
         else send(inputManager);
     }
 
-    /// <summary>A button action: started now, released a frame later.</summary>
+    /// <summary>A button action: started now, released a frame later, and a frame with it released.</summary>
     private void Press(Func<InputManager, Action<InputAction.CallbackContext>> action)
     {
         Action(m => action(m)(Context(InputActionPhase.Started, null, true)));
         Engine.Step(Step);
         Action(m => action(m)(Context(InputActionPhase.Canceled, null, false)));
+        Engine.Step(Step);
     }
 
     private void Click(string name)

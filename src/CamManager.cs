@@ -31,8 +31,19 @@ public class CamManager : MonoBehaviour
         hitWalls = new RaycastHit[] { };
     }
 
+    /// <summary>
+    /// Shows the walls hidden last frame again, then hides every obscurable between the camera
+    /// and the player.
+    /// </summary>
     private void Update()
     {
+        if (!shouldObscure) return;
+
+        ToggleWallObscurity(true);
+        Vector3 cameraPosition = camera1.transform.position;
+        Vector3 toPlayer = playerTrans.position - cameraPosition;
+        hitWalls = Physics.SphereCastAll(cameraPosition, ObscureRayRadius, toPlayer.normalized, toPlayer.magnitude - ObscurePlayerOffset);
+        ToggleWallObscurity(false);
     }
 
     /// <summary>
@@ -62,6 +73,10 @@ public class CamManager : MonoBehaviour
 
         foreach (RaycastHit wallHit in hitWalls)
         {
+            if (wallHit.transform.TryGetComponent(out Obscurable obscurable))
+            {
+                obscurable.ToggleVisibility(visible);
+            }
         }
     }
 }

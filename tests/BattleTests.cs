@@ -15,13 +15,6 @@ public class BattleTests : GameTest
 
     private void Play(string card) => Run($"drag {card} LiftHighlight", "wait 1.5");
 
-    private static T AddEffect<T>(CombatEntity target, string prefab, int stacks) where T : CombatStatusEffect
-    {
-        var effect = Object.Instantiate(Assets.Effects[prefab], target.statusGrid).GetComponent<T>();
-        effect.TryAddStatusEffect(target, target, target, stacks, null);
-        return effect;
-    }
-
     [Fact]
     public void Job1_StartingABattleDealsAHandAndShowsTheEnemy()
     {
@@ -44,7 +37,7 @@ public class BattleTests : GameTest
     [Fact]
     public void Job2_ACardDroppedOnTheTargetIsPlayedAndElsewhereReturns()
     {
-        Battle("Strike", "Strike", "Strike", "Strike", "Strike");
+        Boot("battle", "Strike", "Strike", "Strike", "Strike", "Strike");
         Run("wait 0.5", "drag Strike -", "wait 0.5");
         Assert.Equal(5, Cards.cardsInHand.Count);
         Assert.Equal(3, Combat.player.Mana);
@@ -62,7 +55,7 @@ public class BattleTests : GameTest
     [Fact]
     public void Job2_UnaffordableCardsAreLockedAndTheEndTurnButtonGlows()
     {
-        Battle("Smash", "Smash", "Smash", "Smash", "Smash");
+        Boot("battle", "Smash", "Smash", "Smash", "Smash", "Smash");
         Run("wait 0.5");
         Assert.Null(Find("Glow"));
         Play("Smash");
@@ -77,7 +70,7 @@ public class BattleTests : GameTest
     [Fact]
     public void Job3_DamageCardsFollowShieldsAndAttackEffects()
     {
-        Battle("Smash", "Smash", "Bash", "Sharpen", "Sharpen");
+        Boot("battle", "Smash", "Smash", "Bash", "Sharpen", "Sharpen");
         Run("wait 0.5");
         Play("Smash");
         Assert.Equal(24 - 4, EnemyHealth.healthPoints);
@@ -93,7 +86,7 @@ public class BattleTests : GameTest
     [Fact]
     public void Job3_BlockCardsShieldTheUser()
     {
-        Battle("Shield Bash", "Fortress", "Double Block", "Fortress", "Shield Bash");
+        Boot("battle", "Shield Bash", "Fortress", "Double Block", "Fortress", "Shield Bash");
         Run("wait 0.5");
         Play("Fortress");
         Assert.Equal(6, FindStatusEffect.FindShieldEffects(Combat.player).Single().GetStacks());
@@ -115,7 +108,7 @@ public class BattleTests : GameTest
     [Fact]
     public void Job3_OtherCardEffects()
     {
-        Battle("Ethereal Regeneration", "Cripple", "Poison Dart", "Test Shield", "Strike");
+        Boot("battle", "Ethereal Regeneration", "Cripple", "Poison Dart", "Test Shield", "Strike");
         Run("wait 0.5");
         AddEffect<ShieldStatusEffect>(Combat.player, "Shield", 5);
 
@@ -141,7 +134,7 @@ public class BattleTests : GameTest
     [Fact]
     public void Job4_ASacrificeDiscardsTheChosenCardAndPlaysTheWaitingOne()
     {
-        Battle("Offering", "Strike", "Test Shield", "Test Shield", "Test Shield");
+        Boot("battle", "Offering", "Strike", "Test Shield", "Test Shield", "Test Shield");
         Run("wait 0.5", "drag Offering LiftHighlight");
         Assert.NotNull(Find("SacrificeDeselect"));
         Assert.NotNull(Find("Strike/DiscardButton"));
@@ -158,7 +151,7 @@ public class BattleTests : GameTest
     [Fact]
     public void Job4_CancellingTheSacrificeReturnsTheCard()
     {
-        Battle("Offering", "Strike", "Test Shield", "Test Shield", "Test Shield");
+        Boot("battle", "Offering", "Strike", "Test Shield", "Test Shield", "Test Shield");
         Run("wait 0.5", "drag Offering LiftHighlight", "click SacrificeDeselect", "wait 1");
 
         Assert.Equal(24, EnemyHealth.healthPoints);
@@ -170,7 +163,7 @@ public class BattleTests : GameTest
     [Fact]
     public void Job4_SpectralBarrageAttacksSeveralTimesAfterADiscard()
     {
-        Battle("Spectral Barrage", "Test Shield", "Test Shield", "Test Shield", "Test Shield");
+        Boot("battle", "Spectral Barrage", "Test Shield", "Test Shield", "Test Shield", "Test Shield");
         Run("wait 0.5", "drag SpectralBarrage LiftHighlight");
         Assert.Null(Find("SpectralBarrage/DiscardButton"));
 
@@ -182,7 +175,7 @@ public class BattleTests : GameTest
     [Fact]
     public void Job5_StacksStopAtTheMaximumAndSpentEffectsGoAtTheEnemyTurnEnd()
     {
-        Battle("Rage", "Rage", "Rage", "Rage", "Strike");
+        Boot("battle", "Rage", "Rage", "Rage", "Rage", "Strike");
         Run("wait 0.5");
         Play("Rage");
         Play("Rage");
@@ -203,7 +196,7 @@ public class BattleTests : GameTest
     [Fact]
     public void Job5_FatigueWearsOffAndConstructsActAtTheTurnEnd()
     {
-        Battle("Totem", "Test Shield", "Test Shield", "Test Shield", "Test Shield");
+        Boot("battle", "Totem", "Test Shield", "Test Shield", "Test Shield", "Test Shield");
         Run("wait 0.5");
         Play("Totem");
         var fatigue = AddEffect<Fatigue>(Combat.player, "Fatigue", 2);
@@ -239,7 +232,7 @@ public class BattleTests : GameTest
     [Fact]
     public void Job6_TheDiscardPileIsReshuffledWhenTheDrawPileRunsOut()
     {
-        Battle("Strike", "Strike", "Strike", "Strike", "Strike", "Strike", "Strike");
+        Boot("battle", "Strike", "Strike", "Strike", "Strike", "Strike", "Strike", "Strike");
         Run("wait 0.5", "click EndTurnButton", "wait 7");
 
         Assert.Equal(5, Cards.cardsInHand.Count);
@@ -259,7 +252,7 @@ public class BattleTests : GameTest
         Run("wait 0.5");
         Assert.Equal(10, Cards.cardsInHand.Count);
 
-        Battle("Strike", "Strike");
+        Boot("battle", "Strike", "Strike");
         Run("wait 0.5");
         Assert.Equal(2, Cards.cardsInHand.Count);
         Assert.True(Logged("Not enough discarded cards"));
@@ -269,7 +262,7 @@ public class BattleTests : GameTest
     [Fact]
     public void Job6_TheEnemyLoopsThroughItsActions()
     {
-        Battle("Test Shield", "Test Shield", "Test Shield", "Test Shield", "Test Shield");
+        Boot("battle", "Test Shield", "Test Shield", "Test Shield", "Test Shield", "Test Shield");
         Run("wait 0.5");
         for (int turn = 0; turn < 2; turn++) Run("click EndTurnButton", "wait 7");
 
@@ -280,7 +273,7 @@ public class BattleTests : GameTest
     [Fact]
     public void Job7_AWinShowsTheBannerAndClearsTheTable()
     {
-        Battle("Strike", "Strike", "Strike", "Strike", "Strike");
+        Boot("battle", "Strike", "Strike", "Strike", "Strike", "Strike");
         Run("wait 0.5");
         EnemyHealth.healthPoints = 6;
         Play("Strike");
@@ -299,7 +292,7 @@ public class BattleTests : GameTest
     [Fact]
     public void Job7_ALossResetsHealthAndInventory()
     {
-        Battle("Test Shield", "Test Shield", "Test Shield", "Test Shield", "Test Shield");
+        Boot("battle", "Test Shield", "Test Shield", "Test Shield", "Test Shield", "Test Shield");
         Run("wait 0.5");
         PlayerHealth.healthPoints = 3;
         Run("click EndTurnButton", "wait 3");
@@ -314,7 +307,7 @@ public class BattleTests : GameTest
     [Fact]
     public void Job8_TheHealthDisplayShowsDamageAndShields()
     {
-        Battle("Strike", "Strike", "Strike", "Strike", "Strike");
+        Boot("battle", "Strike", "Strike", "Strike", "Strike", "Strike");
         Run("wait 0.5");
         AddEffect<ShieldStatusEffect>(Combat.enemy, "Shield", 2);
         Run("drag Strike LiftHighlight", "wait 0.45");

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -54,10 +55,10 @@ public abstract class GameTest : IDisposable
 
     protected static GameAssets Assets => GameAssets.Current;
 
-    protected void Boot(string scene, int seed = 1) => Host.Boot(scene, seed);
+    protected void Boot(string scene) => Host.Boot(scene, 1);
 
-    /// <summary>The battle scene with the player's deck set to these cards.</summary>
-    protected void Battle(params string[] deck) => Host.Boot("battle", 1, assets =>
+    /// <summary>A scene with the player's deck set to these cards.</summary>
+    protected void Boot(string scene, params string[] deck) => Host.Boot(scene, 1, assets =>
     {
         assets.Inventory.cardInventoryList.Clear();
         foreach (string card in deck) assets.Inventory.cardInventoryList.Add(assets.CardObjects[card]);
@@ -74,6 +75,14 @@ public abstract class GameTest : IDisposable
         screen.GetStringBuilder().Clear();
         host.Show();
         return screen.ToString();
+    }
+
+    /// <summary>As ApplyStatusEffect adds one: a copy of the prefab under the status grid.</summary>
+    protected static T AddEffect<T>(CombatEntity target, string prefab, int stacks) where T : CombatStatusEffect
+    {
+        var effect = Object.Instantiate(Assets.Effects[prefab], target.statusGrid).GetComponent<T>();
+        effect.TryAddStatusEffect(target, target, target, stacks, null);
+        return effect;
     }
 
     protected static GameObject Find(string name) => Host.Find(name);

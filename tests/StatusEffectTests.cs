@@ -16,14 +16,6 @@ public class StatusEffectTests : GameTest
         combat = Object.FindObjectOfType<CombatManager>();
     }
 
-    /// <summary>As ApplyStatusEffect adds one: a copy of the prefab under the status grid.</summary>
-    private static T AddEffect<T>(CombatEntity target, string prefab, int stacks) where T : CombatStatusEffect
-    {
-        var effect = Object.Instantiate(Assets.Effects[prefab], target.statusGrid).GetComponent<T>();
-        effect.TryAddStatusEffect(target, target, target, stacks, null);
-        return effect;
-    }
-
     [Fact]
     public void DamageEffectsAddTheBonusThenMultiplyAndSpendAStackEach()
     {

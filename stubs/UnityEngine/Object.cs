@@ -103,6 +103,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             var component = (Component)Activator.CreateInstance(type, true);
+            Engine.InitSerializedFields(component);
             component.gameObject = this;
             components.Add(component);
             Engine.Register(component);
@@ -221,6 +222,7 @@ namespace UnityEngine
         {
             var asset = (T)Activator.CreateInstance(typeof(T), true);
             asset.name = typeof(T).Name;
+            Engine.InitSerializedFields(asset);
             Engine.EnableAsset(asset);
             return asset;
         }
