@@ -15,6 +15,7 @@ public class GameAssets
     public CurrentEnemyRefSO EnemyRef;
     public GameObject PlayerPrefab;
     public GameObject TestEnemyPrefab;
+    public GameObject BossPrefab;
     public GameObject CardSlotPrefab;
     public GameObject VfxPrefab;
     public GameObject VisionPrefab;
@@ -136,6 +137,7 @@ public class GameAssets
         PlayerPrefab = Combatant<CombatPlayer>("Player", "Hero", 30, true);
         TestEnemyPrefab = Enemy("Skeleton", 24, new[] { "Claw", "Crippling Bite", "Crushing Blow", "Harden", "Hex" },
             new[] { 0, 1, 4 }, new[] { 2, 3 });
+        BossPrefab = Enemy("Yaotl", 40, new[] { "Crushing Blow", "Harden", "Crippling Bite" }, new[] { 1 }, new[] { 0, 2 });
     }
 
     private static Sequence Step(SequenceType type, float delay) => new Sequence

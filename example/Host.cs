@@ -34,7 +34,10 @@ public class Host
         GameAssets assets = GameAssets.Load();
         arrange?.Invoke(assets);
         Engine.RegisterScene(BattleScene, global::BattleScene.Build);
+        Engine.RegisterScene(0, MenuScene.BuildMenu);
+        Engine.RegisterScene(1, MenuScene.BuildIntro);
         Engine.RegisterScene(2, WorldScene.BuildOutdoor);
+        Engine.RegisterScene(3, WorldScene.BuildIndoor);
         Engine.StartScene(scene == "battle" ? BattleScene : int.Parse(scene));
     }
 

@@ -17,8 +17,10 @@ public static class WorldScene
     {
         GameAssets assets = GameAssets.Current;
         GameObject root = Root("Outdoor");
-        Common(root.transform, "world.ink");
+        GameObject hud = Common(root.transform, "world.ink", 3);
         Transform t = root.transform;
+        Tutorial(t);
+        OutdoorAudio(t);
 
         Speaker("Elder", t, new Vector3(0, 0, 6), "elder", assets.Amulet);
         InteractableSpeak gate = Speaker("Gate", t, new Vector3(8, 0, 0), "gate", null);
@@ -54,21 +56,107 @@ public static class WorldScene
         wall.Add<BoxCollider>().size = new Vector3(6, 6, 1);
         wall.Add<MeshRenderer>().material = new Material { name = "Stone" };
         wall.Add<Obscurable>().NewMat = new Material { name = "StoneSeeThrough" };
+        hud.SetActive(true);
         root.SetActive(true);
     }
 
-    /// <summary>What every world scene has: player, camera, input, HUD, dialogue and the card game.</summary>
-    public static void Common(Transform t, string storyFile)
+    public static void BuildIndoor()
+    {
+        GameAssets assets = GameAssets.Current;
+        GameObject root = Root("Indoor");
+        GameObject hud = Common(root.transform, "indoor.ink", 2);
+        Transform t = root.transform;
+        AudioManager audio = t.GetComponentInChildren<AudioManager>(true);
+        foreach (FMODUnity.StudioEventEmitter torch in new[] { audio.sfxTorch1, audio.sfxTorch2, audio.sfxTorch3, audio.sfxRumble })
+        {
+            torch.PlayEvent = FMODUnity.EmitterGameEvent.ObjectStart;
+        }
+        Trigger("MusicStart", t, AudioTrigger.Trigger.Start, AudioTrigger.Behaviour.Play).music = AudioTrigger.Music.MusicIndoor;
+        Trigger("AmbienceStart", t, AudioTrigger.Trigger.Start, AudioTrigger.Behaviour.Play).music = AudioTrigger.Music.AmbIndoor;
+
+        InteractableDig boss = DigSite("BossSite", t, new Vector3(0, 0, 6), "dig_boss", null);
+        boss.leadsToFight = true;
+        boss.isBossFight = true;
+        boss.enemyToFightPrefab = assets.BossPrefab;
+        boss.DoneDiggingEvent.AddPersistentListener(audio, nameof(AudioManager.BossProgress), 1);
+        boss.transform.parent.gameObject.Add<Distance>().referenceName = "Player";
+        InkTagEvent awaken = Obj("AwakenTag", t).Add<InkTagEvent>().Set("inkTag", "awaken");
+        awaken.TagEvent.AddPersistentListener(audio, nameof(AudioManager.BossProgress), 2);
+        hud.SetActive(true);
+        root.SetActive(true);
+    }
+
+    /// <summary>The scene's audio triggers, on start and on entering and leaving volumes.</summary>
+    private static void OutdoorAudio(Transform t)
+    {
+        Trigger("MusicStart", t, AudioTrigger.Trigger.Start, AudioTrigger.Behaviour.Play).music = AudioTrigger.Music.MusicOutdoor;
+        Trigger("AmbienceStart", t, AudioTrigger.Trigger.Start, AudioTrigger.Behaviour.Play).music = AudioTrigger.Music.AmbOutdoor;
+        AudioTrigger bats = Trigger("CaveMouth", t, AudioTrigger.Trigger.Enter, AudioTrigger.Behaviour.Play, new Vector3(12, 0, -8));
+        bats.soundEffects = AudioTrigger.Sfx.SfxBats;
+        bats.sFXGameObjectRef = bats.gameObject;
+        bats.destroy = true;
+        bats.destroyObject = bats.gameObject;
+        Trigger("Arena", t, AudioTrigger.Trigger.Enter, AudioTrigger.Behaviour.Play, new Vector3(-12, 0, 10)).snapshots = AudioTrigger.Snap.SnapBattle;
+        Trigger("ArenaExit", t, AudioTrigger.Trigger.Exit, AudioTrigger.Behaviour.Stop, new Vector3(-12, 0, 10)).snapshots = AudioTrigger.Snap.SnapBattle;
+        AudioTrigger calm = Trigger("Glade", t, AudioTrigger.Trigger.Enter, AudioTrigger.Behaviour.SetParameter, new Vector3(12, 0, 8));
+        calm.music = AudioTrigger.Music.MusicOutdoor;
+        calm.parameterName = "Intensity";
+        calm.paramValue = 0.8f;
+        Trigger("Whispers", t, AudioTrigger.Trigger.Enter, AudioTrigger.Behaviour.Play, new Vector3(0, 0, -12)).dialogue = AudioTrigger.Dialogue.Vision1;
+        Obj3D("AmbOutdoor3DSource", t, new Vector3(-10, 0, -10)).Add<Distance2>().referenceName = "Player";
+    }
+
+    private static AudioTrigger Trigger(string name, Transform parent, AudioTrigger.Trigger trigger, AudioTrigger.Behaviour behaviour, Vector3? volume = null)
+    {
+        GameObject go = Obj3D(name, parent, volume ?? Vector3.zero);
+        if (volume != null)
+        {
+            BoxCollider box = go.Add<BoxCollider>();
+            box.size = new Vector3(4, 4, 4);
+            box.isTrigger = true;
+        }
+        AudioTrigger audioTrigger = go.Add<AudioTrigger>();
+        audioTrigger.trigger = trigger;
+        audioTrigger.behaviour = behaviour;
+        return audioTrigger;
+    }
+
+    private static void Tutorial(Transform t)
+    {
+        GameObject canvas = Obj("TutorialCanvas", t);
+        canvas.Add<Canvas>();
+        TutorialManager tutorial = canvas.Add<TutorialManager>();
+        string[] texts = { "Move with the arrow keys.", "Press E near a mound to dig.", "Win card battles to keep what you find." };
+        tutorial.popUps = new GameObject[texts.Length];
+        for (int i = 0; i < texts.Length; i++)
+        {
+            GameObject popup = Obj("TutorialPopup" + (i + 1), canvas.transform, 960, 540);
+            Text("TutorialText", popup.transform, texts[i]);
+            Btn("NextButton", popup.transform, tutorial, nameof(TutorialManager.NextPopup));
+            Btn("PreviousButton", popup.transform, tutorial, nameof(TutorialManager.PrevPopup));
+            Btn("SkipButton", popup.transform, tutorial, nameof(TutorialManager.SkipPopup));
+            tutorial.popUps[i] = popup;
+        }
+    }
+
+    /// <summary>
+    /// What every world scene has: player, camera, input, dialogue, the card game, a door, and the
+    /// HUD, a root of its own (inactive: activate it before the scene root).
+    /// </summary>
+    public static GameObject Common(Transform t, string storyFile, int doorTo)
     {
         GameAssets assets = GameAssets.Current;
         BattleScene.Audio(t);
         Obj("InputManager", t).Add<InputManager>();
-
-        GameObject hud = Obj("OverworldUI", t);
-        hud.tag = "OverworldUI";
-        hud.Add<Canvas>();
-        Text("Hint", hud.transform, "Walk with the arrows, E to interact");
-        Img("QuestMarker", hud.transform, Sprite("quest marker"), 1800, 1000).gameObject.Add<FloatyFloat>();
+        GameObject hud = Hud();
+        AudioTrigger pauseSnapshot = Trigger("PauseSnapshot", t, AudioTrigger.Trigger.KeyPress, AudioTrigger.Behaviour.Play);
+        pauseSnapshot.key = AudioTrigger.Key.Escape;
+        pauseSnapshot.snapshots = AudioTrigger.Snap.SnapPause;
+        GameObject doorCanvas = Obj("DoorCanvas", t);
+        doorCanvas.Add<Canvas>();
+        Button door = Btn("DoorButton", doorCanvas.transform, null, null, 100, 1000);
+        door.onClick.AddPersistentListener(door.gameObject.Add<SceneIndexLoader>(), nameof(SceneIndexLoader.LoadSceneIndex), doorTo);
+        Text("DoorText", door.transform, doorTo == 3 ? "Enter the ruins" : "Leave the ruins");
 
         GameObject player = Obj3D("Player", t, Vector3.zero);
         player.tag = "Player";
@@ -111,6 +199,7 @@ public static class WorldScene
         movement.ExplorationCam = exploration;
         movement.playerAgent = agent;
         movement.MoveAnimParamName = "Walking";
+        player.Add<DisableOnPause>().SaveAnimParams.Add("Walking");
 
         GameObject dialogueCanvas = Obj("DialogueCanvas", t);
         dialogueCanvas.Add<Canvas>();
@@ -135,6 +224,59 @@ public static class WorldScene
         GameTransitionManager transition = Obj("GameTransitionManager", t).Add<GameTransitionManager>();
         transition.CardGameObject = cardGame;
         transition.OverworldUITag = "OverworldUI";
+        return hud;
+    }
+
+    /// <summary>The overworld UI, kept from the first world scene on by DontDestroyUI.</summary>
+    private static GameObject Hud()
+    {
+        GameAssets assets = GameAssets.Current;
+        GameObject hud = Root("OverworldUI");
+        hud.tag = "OverworldUI";
+        hud.Add<DontDestroyUI>();
+        hud.Add<Canvas>();
+        Transform t = hud.transform;
+        Text("Hint", t, "Walk with the arrows, E to interact");
+        Img("QuestMarker", t, Sprite("quest marker"), 1800, 1000).gameObject.Add<FloatyFloat>();
+
+        HealthbarUpdater health = Bar("PlayerHealth", t, 200, 1000).gameObject.Add<HealthbarUpdater>();
+        health.healthbarText = Text("PlayerHealthText", health.transform);
+        health.playerHealth = assets.PlayerHealth;
+
+        GameObject itemGet = Obj("ItemGet", t, 960, 800);
+        ItemGet popup = itemGet.Add<ItemGet>();
+        popup.ItemGetAnimator = itemGet.Add<Animator>();
+        popup.AnimationStateName = "ItemGetPopup";
+        popup.ItemImage = Img("ItemImage", itemGet.transform);
+        popup.ItemName = Text("ItemName", itemGet.transform);
+
+        Img("InventoryCard", t, assets.CardObjects["Strike"].frontImage, 1700, 100).gameObject.Add<UIHoverEventManager>().cardObj = assets.CardObjects["Strike"];
+
+        GameObject journalPanel = Img("JournalPanel", t, Sprite("journal"), 960, 540, false).gameObject;
+        SFXOpenClose openClose = journalPanel.Add<SFXOpenClose>();
+        openClose.shouldPlaySFX = true;
+        openClose.EnabledSFX = Event("event:/SFX/JournalOpen");
+        openClose.DisabledSFX = Event("event:/SFX/JournalClose");
+        Button journalButton = Btn("JournalButton", t, null, null, 1800, 900);
+        journalButton.onClick.AddPersistentListener(journalPanel, nameof(GameObject.SetActive), true);
+        ButtonSfx click = journalButton.gameObject.Add<ButtonSfx>();
+        click.reference = Event("event:/SFX/Click");
+        journalButton.onClick.AddPersistentListener(click, nameof(ButtonSfx.PlayButtonSfx));
+        Btn("CloseJournal", journalPanel.transform, null, null, 400, 400).onClick.AddPersistentListener(journalPanel, nameof(GameObject.SetActive), false);
+        var pages = new System.Collections.Generic.List<JournalPage>();
+        foreach ((string page, string tag, bool found) in new[] { ("PageMap", "map", true), ("PageAmulet", "amulet", false), ("PageBridge", "bridge", false), ("PageStrike", "strike", false) })
+        {
+            pages.Add(new JournalPage { pageObject = Text(page, journalPanel.transform, "Journal: " + tag).gameObject, pageTag = tag, isFound = found });
+        }
+        hud.Add<Journal>().Set("pages", pages);
+
+        PauseUI pause = hud.Add<PauseUI>();
+        GameObject pauseMenu = Img("PauseMenu", t, Sprite("pause menu"), 960, 540, false).gameObject;
+        pause.Set("pauseMenu", pauseMenu);
+        Btn("ResumeButton", pauseMenu.transform, pause, nameof(PauseUI.TogglePause));
+        Button quit = Btn("QuitToMenuButton", pauseMenu.transform, pause, nameof(PauseUI.QuitGameToMainMenu));
+        quit.onClick.AddPersistentListener(hud.GetComponent<DontDestroyUI>(), nameof(DontDestroyUI.DestroyUI));
+        return hud;
     }
 
     private static T Interactable<T>(string name, Transform parent, Vector3 position, string knot, ScriptableObject item) where T : Interactable

@@ -1136,6 +1136,11 @@ public class AudioManager : MonoBehaviour
                         eventEmitter =
                             ambOutdoorEmitter;
                         break;
+                    case AudioTrigger.Music
+                        .AmbIndoor:
+                        eventEmitter =
+                            ambIndoorEmitter;
+                        break;
                     case AudioTrigger.Music.None:
                         break;
                 }

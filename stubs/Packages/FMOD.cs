@@ -35,10 +35,12 @@ namespace FMOD.Studio
             Debug.Log($"[fmod] stop {path}");
         }
 
+        /// <summary>Logged only when the value changes, as scripts may set it every frame.</summary>
         public void setParameterByName(string name, float value)
         {
+            if (parameters.TryGetValue(name, out float old) && old == value) return;
             parameters[name] = value;
-            Debug.Log($"[fmod] {path}: {name} = {value}");
+            Debug.Log($"[fmod] {path}: {name} = {value:0.##}");
         }
 
         public void getParameterByName(string name, out float value) => parameters.TryGetValue(name, out value);
@@ -74,9 +76,16 @@ namespace FMODUnity
         public override string ToString() => IsNull ? "(no event)" : Path;
     }
 
+    public enum EmitterGameEvent
+    {
+        None,
+        ObjectStart
+    }
+
     public class StudioEventEmitter : Behaviour
     {
         public EventReference EventReference;
+        public EmitterGameEvent PlayEvent;
         private FMOD.Studio.EventInstance instance;
 
         public FMOD.Studio.EventInstance EventInstance => instance ??= new FMOD.Studio.EventInstance(EventReference.ToString());
@@ -85,6 +94,11 @@ namespace FMODUnity
         public void Stop() => EventInstance.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
         public bool IsPlaying() => EventInstance.playing;
         public void SetParameter(string name, float value) => EventInstance.setParameterByName(name, value);
+
+        private void Start()
+        {
+            if (PlayEvent == EmitterGameEvent.ObjectStart) Play();
+        }
 
         private void OnDestroy() => Stop();
     }
