@@ -78,10 +78,10 @@ public static class WorldScene
         boss.leadsToFight = true;
         boss.isBossFight = true;
         boss.enemyToFightPrefab = assets.BossPrefab;
-        boss.DoneDiggingEvent.AddPersistentListener(audio, nameof(AudioManager.BossProgress), 1);
+        boss.DoneDiggingEvent.AddPersistentListener(audio, nameof(AudioManager.BossProgress), 2);
         boss.transform.parent.gameObject.Add<Distance>().referenceName = "Player";
         InkTagEvent awaken = Obj("AwakenTag", t).Add<InkTagEvent>().Set("inkTag", "awaken");
-        awaken.TagEvent.AddPersistentListener(audio, nameof(AudioManager.BossProgress), 2);
+        awaken.TagEvent.AddPersistentListener(audio, nameof(AudioManager.BossProgress), 1);
         hud.SetActive(true);
         root.SetActive(true);
     }
