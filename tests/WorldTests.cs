@@ -49,11 +49,12 @@ public class WorldTests : GameTest
     [Fact]
     public void Job10_OnlyTheNearestInteractableIsFocusedAndInteracted()
     {
-        StandAt(-6, -1.5f);
+        StandAt(-5, -1.5f);
         Assert.True(Active("FightSiteInteract/Popup"));
         Assert.False(Active("VisionSiteInteract/Popup"));
 
         Run("interact");
+        Assert.Equal(326f, Player.transform.eulerAngles.y, 3f);
         Assert.False(InputManager.canAct);
         Assert.False(Active("OverworldUI"));
         Assert.True(Active("Shovel"));
@@ -139,14 +140,34 @@ public class WorldTests : GameTest
         CombatEnemy enemy = Object.FindObjectOfType<CombatManager>().enemy;
         Assert.Equal("Skeleton", enemy.name);
 
+        Assert.True(Logged("event:/Music/Outdoor: Volume = 1"));
+        Object.FindObjectOfType<CombatManager>().player.health.DoDamage(4);
         enemy.health.healthPoints = 6;
         Run("wait 0.5", "drag Strike LiftHighlight", "wait 6");
         Assert.False(Active("CardGame"));
         Assert.True(Active("OverworldUI"));
+        Assert.Equal("26/30", Find<TMPro.TextMeshProUGUI>("PlayerHealthText").text);
+        Assert.True(Logged("event:/Music/Outdoor: Volume = 0"));
         Assert.Contains("camera: ExplorationCam", Screen());
         Run("wait 1.1");
         Assert.True(InputManager.canAct);
         Assert.False(Interactable.currentlyInteracting);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void Job12_ALostFightRefillsHealthAndLoadsTheMainMenu()
+    {
+        StandAt(-6, -1.5f);
+        Run("interact", "wait 1", "interact", "wait 1.7");
+        Object.FindObjectOfType<CombatManager>().player.health.healthPoints = 1;
+        Run("wait 0.5", "click EndTurnButton", "wait 3");
+        Assert.True(Logged("Player Lost"));
+        Assert.Equal(30, Assets.PlayerHealth.health);
+
+        Run("wait 6");
+        Assert.Equal(0, Engine.ActiveScene);
+        Assert.NotNull(Find("PlayButton"));
         NoExceptions();
     }
 
