@@ -137,7 +137,7 @@ public class GameAssets
         PlayerPrefab = Combatant<CombatPlayer>("Player", "Hero", 30, true);
         TestEnemyPrefab = Enemy("Skeleton", 24, new[] { "Claw", "Crippling Bite", "Crushing Blow", "Harden", "Hex" },
             new[] { 0, 1, 4 }, new[] { 2, 3 });
-        BossPrefab = Enemy("Yaotl", 40, new[] { "Crushing Blow", "Harden", "Crippling Bite" }, new[] { 1 }, new[] { 0, 2 });
+        BossPrefab = Enemy("Yaotl", 30, new[] { "Crushing Blow", "Harden", "Crippling Bite" }, new[] { 1 }, new[] { 0, 2 });
     }
 
     private static Sequence Step(SequenceType type, float delay) => new Sequence
