@@ -13,7 +13,6 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
 
         public static Vector2 zero => new Vector2(0, 0);
-        public static Vector2 one => new Vector2(1, 1);
         public float magnitude => MathF.Sqrt(x * x + y * y);
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
@@ -166,7 +165,6 @@ namespace UnityEngine
         public static Color green => new Color(0, 1, 0);
         public static Color yellow => new Color(1, 0.92f, 0.016f);
         public static Color magenta => new Color(1, 0, 1);
-        public static Color clear => new Color(0, 0, 0, 0);
 
         public override string ToString() => $"RGBA({r:0.##}, {g:0.##}, {b:0.##}, {a:0.##})";
     }

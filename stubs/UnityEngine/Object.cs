@@ -117,8 +117,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
 
-        public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
-
         public bool TryGetComponent<T>(out T component)
         {
             component = GetComponent<T>();

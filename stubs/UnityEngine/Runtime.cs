@@ -38,18 +38,13 @@ namespace UnityEngine
 
         /// <summary>max is exclusive, as in Unity's integer Range.</summary>
         public static int Range(int min, int max) => max <= min ? min : generator.Next(min, max);
-
-        public static float Range(float min, float max) => min + (float)generator.NextDouble() * (max - min);
     }
 
     public enum KeyCode
     {
         None,
         Escape,
-        E,
-        Space,
-        Return,
-        Tab
+        E
     }
 
     public static class Input
@@ -165,7 +160,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        public static bool HasKey(string key) => values.ContainsKey(key);
         public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
     }

@@ -21,8 +21,6 @@ namespace UnityEngine
             set => SetParent(value);
         }
 
-        public Transform root => parentTransform == null ? this : parentTransform.root;
-
         public Vector3 position
         {
             get => parentTransform == null ? localPosition : parentTransform.position + localPosition;
@@ -32,8 +30,6 @@ namespace UnityEngine
         public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 forward => rotation * Vector3.forward;
         public int childCount => children.Count;
-
-        public Transform GetChild(int index) => children[index];
 
         public void SetParent(Transform newParent) => SetParent(newParent, true);
 
