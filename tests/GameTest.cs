@@ -85,6 +85,15 @@ public abstract class GameTest : IDisposable
         return effect;
     }
 
+    protected static GameObject Player => GameObject.FindWithTag("Player");
+
+    /// <summary>Puts the player at a spot, as walking there would, and lets the range checks run.</summary>
+    protected void StandAt(float x, float z)
+    {
+        Player.transform.position = new Vector3(x, 0, z);
+        Run("wait 0.2");
+    }
+
     protected static GameObject Find(string name) => Host.Find(name);
 
     protected static T Find<T>(string name) => Host.Find(name).GetComponent<T>();

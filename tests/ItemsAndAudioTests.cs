@@ -8,14 +8,7 @@ using Xunit;
 /// </summary>
 public class ItemsAndAudioTests : GameTest
 {
-    private static GameObject Player => GameObject.FindWithTag("Player");
     private static AudioManager Audio => AudioManager.Instance;
-
-    private void StandAt(float x, float z)
-    {
-        Player.transform.position = new Vector3(x, 0, z);
-        Run("wait 0.2");
-    }
 
     private static float Parameter(StudioEventEmitter emitter, string name)
     {

@@ -6,8 +6,6 @@ using Xunit;
 /// </summary>
 public class MenuTests : GameTest
 {
-    private static GameObject Player => GameObject.FindWithTag("Player");
-
     [Fact]
     public void Job14_PauseHidesThePlayerKeepingItsAnimatorBoolsAndResumeRestores()
     {

@@ -13,15 +13,6 @@ public class WorldTests : GameTest
         Run("wait 0.1");
     }
 
-    private static GameObject Player => GameObject.FindWithTag("Player");
-
-    /// <summary>Puts the player at a spot, as walking there would, and lets the range checks run.</summary>
-    private void StandAt(float x, float z)
-    {
-        Player.transform.position = new Vector3(x, 0, z);
-        Run("wait 0.2");
-    }
-
     private static bool Active(string name) => Find(name) != null;
 
     [Fact]
