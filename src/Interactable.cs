@@ -167,6 +167,7 @@ public class Interactable : MonoBehaviour
         // A lost fight reloads scene index 0 and grants no item.
         if (playerLost)
         {
+            DontDestroyUI.instance.DestroyUI();
             SceneManager.LoadScene(0);
         }
         else if (itemToFind != null && !itemFound && itemCanBeFound)

@@ -40,6 +40,12 @@ public class SpectralBarrageOld : DamageCard
 
             yield return new WaitForSeconds(secondsBetweenAttacks);
         }
+
+        if (CurrentTarget.health.dead)
+        {
+            CombatEvents.RaiseOnDeath(CurrentTarget);
+        }
+        DiscardCard();
     }
 
     public override void EnableDiscardButton(bool enable)
@@ -51,24 +57,31 @@ public class SpectralBarrageOld : DamageCard
         }
     }
 
-    private void PlayIfPrimed(bool ignore, Card card)
+    private void PlayIfPrimed(bool cardWasDiscarded, Card card)
     {
-        // Runs on any discard by anyone while primed, and primed is never cleared here.
-        if (primed)
+        if (!primed) return;
+
+        primed = false;
+        CombatEvents.RaiseCardDiscardSelection(false);
+        if (cardWasDiscarded)
         {
             CardAction();
+        }
+        else
+        {
+            GetComponent<LiftCard>().ReturnCard();
         }
     }
 
     protected override void Awake() 
     {
         base.Awake();
-        CombatEvents.OnCardDiscarded += PlayIfPrimed;
+        CombatEvents.OnCardDiscardedFromSelection += PlayIfPrimed;
     }
 
     protected override void OnDestroy()
     {
         base.OnDestroy();
-        CombatEvents.OnCardDiscarded -= PlayIfPrimed;
+        CombatEvents.OnCardDiscardedFromSelection -= PlayIfPrimed;
     }
 }

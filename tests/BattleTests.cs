@@ -168,8 +168,30 @@ public class BattleTests : GameTest
         Assert.Null(Find("SpectralBarrage/DiscardButton"));
 
         Run("click TestShield/DiscardButton", "wait 2");
-        Assert.True(EnemyHealth.healthPoints <= 24 - 3 * 2);
+        Assert.Equal(24 - 3 * 2, EnemyHealth.healthPoints);
+        Assert.Equal(2, Combat.player.Mana);
+        Assert.Null(Find("SpectralBarrage"));
+        Assert.True(Find<Button>("EndTurnButton").interactable);
         Assert.True(Logged("Yes"));
+        NoExceptions();
+    }
+
+    [Fact]
+    public void Job4_SpectralBarrageReturnsOnACancelAndEndsTheBattleWhenItKills()
+    {
+        Boot("battle", "Spectral Barrage", "Test Shield", "Test Shield", "Test Shield", "Test Shield");
+        Run("wait 0.5", "drag SpectralBarrage LiftHighlight", "click SacrificeDeselect", "wait 1");
+        Assert.Equal(Vector3.one, Find("SpectralBarrage").transform.localScale);
+        Assert.Equal(3, Combat.player.Mana);
+
+        Run("click EndTurnButton", "wait 8");
+        Assert.Equal(24, EnemyHealth.healthPoints);
+        NoExceptions();
+
+        EnemyHealth.healthPoints = 5;
+        Run("drag SpectralBarrage LiftHighlight", "click TestShield/DiscardButton", "wait 2");
+        Assert.True(Logged("Player Won"));
+        Assert.True(Logged("VictoryBanner: trigger EndGame"));
     }
 
     [Fact]

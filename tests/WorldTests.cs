@@ -159,6 +159,7 @@ public class WorldTests : GameTest
         Run("wait 6");
         Assert.Equal(0, Engine.ActiveScene);
         Assert.NotNull(Find("PlayButton"));
+        Assert.Null(Find("OverworldUI"));
         NoExceptions();
     }
 
