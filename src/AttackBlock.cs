@@ -7,9 +7,9 @@ public class AttackBlock : ApplyStatusEffect
     {
         // The effect goes on the entity opposite CurrentTarget. When the target is the other side,
         // this is the user.
-        GameObject instantiatedStatusEffect = Instantiate(statusEffectPrefab, CurrentTarget.statusGrid);
-        instantiatedStatusEffect.SetActive(false);
         CombatEntity cardTarget = (CurrentTarget == CardUser) ? OtherSide : CardUser;
+        GameObject instantiatedStatusEffect = Instantiate(statusEffectPrefab, cardTarget.statusGrid);
+        instantiatedStatusEffect.SetActive(false);
         var newEffect = instantiatedStatusEffect.GetComponent<CombatStatusEffect>();
         if (newEffect.TryAddStatusEffect(cardTarget, CardUser, cardTarget, stacks, CanvasTransform))
         {

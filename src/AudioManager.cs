@@ -838,9 +838,7 @@ public class AudioManager : MonoBehaviour
                 {
                     case AudioTrigger.Sfx
                         .SfxAmbOutdoor3D:
-                        PlaySfxBats(
-                            audioTrigger
-                                .sFXGameObjectRef);
+                        sfxAmbOutdoor3D.Play();
                         break;
 
                     case AudioTrigger.Sfx
@@ -1020,10 +1018,10 @@ public class AudioManager : MonoBehaviour
                         break;
                     case AudioTrigger.Dialogue.None:
                         break;
-                    // Intro has no emitter mapped here, so eventEmitter keeps whatever value it
-                    // already held.
                     case AudioTrigger.Dialogue
                         .Intro:
+                        eventEmitter =
+                            voiceIntroEmitter;
                         break;
                 }
 
@@ -1105,9 +1103,7 @@ public class AudioManager : MonoBehaviour
 
                 break;
 
-            // Stop chooses emitters the same way as Play for music and snapshots, but has no
-            // dialogue switch. A dialogue stop acts on whichever emitter eventEmitter already
-            // holds.
+            // Stop chooses emitters the same way as Play for music, snapshots and dialogue.
             case AudioTrigger.Behaviour.Stop:
                 switch (music)
                 {
@@ -1158,6 +1154,30 @@ public class AudioManager : MonoBehaviour
                             snapBattleEmitter;
                         break;
                     case AudioTrigger.Snap.None:
+                        break;
+                }
+
+                switch (dialogue)
+                {
+                    case AudioTrigger.Dialogue
+                        .Vision1:
+                        eventEmitter =
+                            dialogueVision1Emitter;
+                        break;
+                    case AudioTrigger.Dialogue
+                        .Vision2:
+                        eventEmitter =
+                            dialogueVision2Emitter;
+                        break;
+                    case AudioTrigger.Dialogue
+                        .Vision3:
+                        eventEmitter =
+                            dialogueVision3Emitter;
+                        break;
+                    case AudioTrigger.Dialogue
+                        .Intro:
+                        eventEmitter =
+                            voiceIntroEmitter;
                         break;
                 }
 
@@ -1232,8 +1252,7 @@ public class AudioManager : MonoBehaviour
                 break;
 
             // SetParameter works only on music emitters. parameterName and paramValue from the
-            // trigger are sent unchanged. With Music.None the message is logged, but the call
-            // still uses whatever eventEmitter already holds.
+            // trigger are sent unchanged. With Music.None only the message is logged.
             case AudioTrigger.Behaviour
                 .SetParameter:
                 switch (music)
@@ -1264,11 +1283,24 @@ public class AudioManager : MonoBehaviour
                         eventEmitter =
                             musicOutdoorEmitter;
                         break;
+                    case AudioTrigger.Music
+                        .AmbOutdoor:
+                        eventEmitter =
+                            ambOutdoorEmitter;
+                        break;
+                    case AudioTrigger.Music
+                        .AmbIndoor:
+                        eventEmitter =
+                            ambIndoorEmitter;
+                        break;
                 }
 
-                eventEmitter.SetParameter(
-                    parameter,
-                    paramValue);
+                if (music != AudioTrigger.Music.None)
+                {
+                    eventEmitter.SetParameter(
+                        parameter,
+                        paramValue);
+                }
 
                 if (music !=
                     AudioTrigger.Music.None &&

@@ -20,7 +20,7 @@ public class CardObject : ScriptableObject
 
     private void SetValues()
     {
-        if (cardPrefab is null)
+        if (cardPrefab == null)
         {
             Debug.LogWarning("Card Object contains no card prefab reference!");
             return;

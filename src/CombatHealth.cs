@@ -177,6 +177,11 @@ public class CombatHealth : MonoBehaviour
         var popupText = popup.GetComponentInChildren<TextMeshProUGUI>();
         popupText.text = "+" + amount; 
         popupText.color = Color.green;
+
+        if (healthUsesScriptableObject)
+        {
+            UpdateScriptableObject();
+        }
         
         UpdateHealthBar();
     }
@@ -201,9 +206,12 @@ public class CombatHealth : MonoBehaviour
             combinedStacks += shieldStatusEffect.GetStacks();
         }
 
-        // With shields present but zero total stacks the shield display keeps its previous state.
-        if (combinedStacks <= 0) 
+        // Shields still listed with zero total stacks hide the display too.
+        if (combinedStacks <= 0)
+        {
+            shieldObject.SetActive(false);
             return;
+        }
         
         shieldText.text = combinedStacks.ToString();
         shieldObject.SetActive(true);

@@ -42,9 +42,6 @@ public class CombatManager : MonoBehaviour
 
         // Notify all listeners that a new game has started
         CombatEvents.RaiseStartGame();
-        // This start-turn event is raised here and again in StartPlayerTurn, so listeners get it
-        // twice on the first turn.
-        CombatEvents.RaiseStartPlayerTurn();
 
         //Start the first turn
         StartPlayerTurn();
@@ -54,6 +51,10 @@ public class CombatManager : MonoBehaviour
     private void CheckEndGame(CombatEntity combatEntity)
     {
         if (combatEntity.health.healthPoints > 0) 
+            return;
+
+        // A game already ended is not ended again, e.g. by a second death event.
+        if (currentGameState is CurrentGameState.End)
             return;
         
         // Setting End blocks the turn handlers, because each checks for a specific state before
@@ -74,9 +75,6 @@ public class CombatManager : MonoBehaviour
     }
     private IEnumerator EndGame(bool playerWon)
     {
-        // Idle lets StartPlayerTurn pass its guard again while the end pause is running.
-        currentGameState = CurrentGameState.Idle;
-       
         if (playerWon)
         {
             Debug.Log("Player Won");
@@ -89,6 +87,8 @@ public class CombatManager : MonoBehaviour
        
         // Pause so the result and death animation can play before the battle closes.
         yield return new WaitForSeconds(4.5f);
+        // Idle only after the end pause, so no turn starts while the result shows.
+        currentGameState = CurrentGameState.Idle;
        
         if (playerWon)
         {

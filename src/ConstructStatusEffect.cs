@@ -51,7 +51,7 @@ public class ConstructStatusEffect : CombatStatusEffect
                 switch (sequence[i].position)
                 {
                     case TargetPosition.CardTarget:
-                        position = StatusOtherSide.transform.position;
+                        position = StatusTarget.transform.position;
                         break;
 
                     case TargetPosition.CardPosition:
@@ -86,8 +86,8 @@ public class ConstructStatusEffect : CombatStatusEffect
 
             case SequenceType.Action:
                 // Runs as its own coroutine, so the sequence does not wait for FireConstruct to
-                // finish.
-                StartCoroutine(FireConstruct());
+                // finish. It runs on the user, so removing this effect does not cut it off.
+                StatusUser.StartCoroutine(FireConstruct());
                 break;
 
             case SequenceType.Nothing:

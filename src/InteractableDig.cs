@@ -112,7 +112,7 @@ public class InteractableDig : Interactable
         {
             GameTransitionManager.ActivateCardGame();
 
-            if (isBossFight && AudioManager.Instance.sfxRumble != null)
+            if (isBossFight && AudioManager.Instance != null && AudioManager.Instance.sfxRumble != null)
             {
                 AudioManager.Instance.sfxRumble.Stop();
             }
@@ -121,7 +121,10 @@ public class InteractableDig : Interactable
         {
             // The vision gets this interaction so it can end it later.
             Instantiate(visionCanvasPrefab).GetComponentInChildren<VisionStopper>().interaction = this;
-            AudioManager.Instance.StartVisionMusic();
+            if (AudioManager.Instance != null)
+            {
+                AudioManager.Instance.StartVisionMusic();
+            }
         }
         else if (!leadsToFight && !leadsToVision)
         {

@@ -59,13 +59,16 @@ public class InventoryObject : ScriptableObject
 
     void SetInventoryFromStart()
     {
-        // Cards are captured only while the snapshot is empty; items are appended on every call.
+        // Cards and items are each captured only while their snapshot is empty.
         if (startCardInventory.Count == 0)
         {
             startCardInventory.AddRange(cardInventoryList);
         } 
         
-        startItemInventory.AddRange(itemInventoryList);
+        if (startItemInventory.Count == 0)
+        {
+            startItemInventory.AddRange(itemInventoryList);
+        }
     }
 
     void InventoryReset()

@@ -31,8 +31,7 @@ public class StencilManager : MonoBehaviour
 
     private void Update()
     {
-        // While an interaction runs, neither detection nor resizing happens, and isBehindWall
-        // keeps its last state.
+        // While an interaction runs, neither detection nor resizing happens.
         if (!CutoutActive) { return; }
 
         DetectObscuration();
@@ -42,6 +41,8 @@ public class StencilManager : MonoBehaviour
     private void HideStencil(Interactable interaction)
     {
         CutoutActive = false;
+        // The mask is zeroed, so the next wall hit after the interaction grows it again.
+        isBehindWall = false;
         if (StencilMaskObject != null)
         {
             StencilMaskObject.transform.localScale = Vector3.zero;

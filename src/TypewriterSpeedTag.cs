@@ -40,7 +40,7 @@ public class TypewriterSpeedTag : MonoBehaviour
 
         if (speed.Contains('.'))
         {
-            typewriter.charactersPerSecond = originalSpeed * float.Parse(speed);
+            typewriter.charactersPerSecond = originalSpeed * float.Parse(speed, System.Globalization.CultureInfo.InvariantCulture);
         }
         else
         {

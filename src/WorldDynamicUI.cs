@@ -15,6 +15,7 @@ public class WorldDynamicUI : MonoBehaviour
     
     void Update()
     {
-        transform.LookAt(mainCam.transform);
+        // The label's forward axis points away from the camera, as a canvas is read from behind it.
+        transform.rotation = Quaternion.LookRotation(transform.position - mainCam.position);
     }
 }

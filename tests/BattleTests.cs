@@ -88,6 +88,15 @@ public class BattleTests : GameTest
     {
         Boot("battle", "Shield Bash", "Fortress", "Double Block", "Fortress", "Shield Bash");
         Run("wait 0.5");
+        Play("ShieldBash");
+        ShieldStatusEffect shield = FindStatusEffect.FindShieldEffects(Combat.player).Single();
+        Assert.Equal(3, shield.GetStacks());
+        Assert.Equal(Combat.player.statusGrid, shield.transform.parent);
+        Assert.Equal(24 - 3, EnemyHealth.healthPoints);
+        shield.RemoveStatusEffect();
+        Combat.player.Mana = 3;
+        Cards.RefreshCards();
+
         Play("Fortress");
         Assert.Equal(6, FindStatusEffect.FindShieldEffects(Combat.player).Single().GetStacks());
         Play("DoubleBlock");
@@ -98,7 +107,7 @@ public class BattleTests : GameTest
         Cards.RefreshCards();
         Play("ShieldBash");
         Assert.Equal(15, FindStatusEffect.FindShieldEffects(Combat.player).Single().GetStacks());
-        Assert.Equal(24 - 3, EnemyHealth.healthPoints);
+        Assert.Equal(24 - 3 - 3, EnemyHealth.healthPoints);
         Combat.player.Mana = 3;
         Cards.RefreshCards();
         Play("Fortress");
@@ -246,7 +255,7 @@ public class BattleTests : GameTest
         Assert.Equal(30 - 4 - 5, PlayerHealth.healthPoints);
         Assert.Equal(5, Cards.cardsInHand.Count);
         Assert.Equal(3, Combat.player.Mana);
-        Assert.Equal(3, Log.Count(l => l.Contains("PlayerTurnBanner: trigger TurnEnd")));
+        Assert.Equal(2, Log.Count(l => l.Contains("PlayerTurnBanner: trigger TurnEnd")));
         Assert.Contains("NextAttack \"Claw\"", Screen());
         NoExceptions();
     }
@@ -322,6 +331,7 @@ public class BattleTests : GameTest
         Assert.True(Logged("DefeatBanner: trigger EndGame"));
         Assert.True(Logged("one-shot event:/SFX/Defeat"));
         Assert.True(Logged("PlayerModel: Dead = True"));
+        Assert.Equal(1, Log.Count(l => l == "Player Lost"));
         Assert.Equal(Assets.PlayerHealth.maxHealth, Assets.PlayerHealth.health);
         Assert.Equal(16, Assets.Inventory.cardInventoryList.Count);
     }
@@ -343,12 +353,13 @@ public class BattleTests : GameTest
         Assert.Contains("Portrait [Skeleton]", Screen());
         Assert.DoesNotContain("Number", Screen());
 
+        PlayerHealth.DoDamage(2);
         PlayerHealth.Heal(1);
         Assert.Contains("Number \"+1\"", Screen());
-        Assert.Equal(30, Assets.PlayerHealth.health);
+        Assert.Equal(29, Assets.PlayerHealth.health);
         AddEffect<ShieldStatusEffect>(Combat.player, "Shield", 4);
         PlayerHealth.DoDamage(1);
         Assert.Contains("ShieldText \"3\"", Screen());
-        Assert.Equal(30, Assets.PlayerHealth.health);
+        Assert.Equal(29, Assets.PlayerHealth.health);
     }
 }

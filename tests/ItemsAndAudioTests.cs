@@ -107,11 +107,15 @@ public class ItemsAndAudioTests : GameTest
     }
 
     [Fact]
-    public void Job15_AStopTriggerForIndoorAmbienceStopsIt()
+    public void Job15_StopAndSetParameterTriggersActOnTheirOwnEmitter()
     {
         Boot("3");
         Run("wait 0.1");
         Assert.True(Audio.ambIndoorEmitter.IsPlaying());
+        var vision = new GameObject("Vision").AddComponent<AudioTrigger>();
+        vision.behaviour = AudioTrigger.Behaviour.Play;
+        vision.dialogue = AudioTrigger.Dialogue.Vision2;
+        Audio.SoundManager(vision);
         var stop = new GameObject("AmbienceStop").AddComponent<AudioTrigger>();
         stop.behaviour = AudioTrigger.Behaviour.Stop;
         stop.music = AudioTrigger.Music.AmbIndoor;
@@ -119,6 +123,22 @@ public class ItemsAndAudioTests : GameTest
         Audio.SoundManager(stop);
         Assert.False(Audio.ambIndoorEmitter.IsPlaying());
         Assert.True(Audio.musicIndoorEmitter.IsPlaying());
+        vision.behaviour = AudioTrigger.Behaviour.Stop;
+        Audio.SoundManager(vision);
+        Assert.False(Audio.dialogueVision2Emitter.IsPlaying());
+
+        var set = new GameObject("AmbienceDepth").AddComponent<AudioTrigger>();
+        set.behaviour = AudioTrigger.Behaviour.SetParameter;
+        set.music = AudioTrigger.Music.AmbIndoor;
+        set.parameterName = "Depth";
+        set.paramValue = 0.5f;
+        Audio.SoundManager(set);
+        Assert.Equal(0.5f, Parameter(Audio.ambIndoorEmitter, "Depth"));
+        set.music = AudioTrigger.Music.None;
+        set.paramValue = 1;
+        Audio.SoundManager(set);
+        Assert.Equal(0.5f, Parameter(Audio.ambIndoorEmitter, "Depth"));
+        NoExceptions();
     }
 
     [Fact]

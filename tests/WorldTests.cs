@@ -58,6 +58,19 @@ public class WorldTests : GameTest
     }
 
     [Fact]
+    public void Job10_FocusGoesOnAfterAPauseAndPastADestroyedInteractable()
+    {
+        Run("pause", "click ResumeButton");
+        StandAt(-6, -2);
+        Assert.True(Active("FightSiteInteract/Popup") || Active("VisionSiteInteract/Popup"));
+
+        Object.Destroy(Find("FightSite"));
+        Run("wait 0.2", "interact", "wait 1");
+        Assert.Contains("camera: VisionSiteCam", Screen());
+        NoExceptions();
+    }
+
+    [Fact]
     public void Job10_InputStaysOffUntilTheCameraHasBlendedBack()
     {
         StandAt(0, 4.5f);
@@ -236,6 +249,7 @@ public class WorldTests : GameTest
         Assert.Equal(new Color(0.2f, 0.6f, 1f).ToString(), Find("Crystal").GetComponent<MeshRenderer>().Get("emissive").ToString());
 
         StandAt(0, 4.5f);
-        Assert.NotEqual(Quaternion.identity.ToString(), Find("ElderInteract/Popup").transform.rotation.ToString());
+        Transform popup = Find("ElderInteract/Popup").transform;
+        Assert.True(Vector3.Dot(popup.forward, popup.position - Camera.main.transform.position) > 0);
     }
 }

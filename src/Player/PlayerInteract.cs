@@ -133,6 +133,9 @@ namespace Player
 
         private void FindClosestInteractable()
         {
+            // Destroyed interactables send no exit event, so they are dropped here.
+            nearbyInteractables.RemoveAll(nearby => nearby == null);
+
             // With an empty list the old closest interactable is kept, so it is cleared only by
             // the range test.
             if (nearbyInteractables.Count == 0)
@@ -157,8 +160,6 @@ namespace Player
                 //Start from 1
                 for (int i = 1; i < nearbyInteractables.Count; i++)
                 {
-                    // A destroyed collider left in the list throws here, since only the first and
-                    // the final pick are checked.
                     float tempDis = Vector3.Distance(curPos, nearbyInteractables[i].transform.position);
                     // Strictly greater keeps the earlier entry when two are equally far.
                     if (dist > tempDis)
@@ -236,6 +237,8 @@ namespace Player
         {
             //Unsubscribe TryInteract from the interact input
             InputManager.InteractEvent -= TryInteract;
+            // Disabling stops the running check, so the next Update starts a new one.
+            coroutineIsRunning = false;
         }
 
         private void OnDestroy()
