@@ -15,7 +15,7 @@ public class WorldDynamicUI : MonoBehaviour
     
     void Update()
     {
-        // The label's forward axis points away from the camera, as a canvas is read from behind it.
+        // A canvas reads right when seen along its forward axis, so that axis points away from the camera.
         transform.rotation = Quaternion.LookRotation(transform.position - mainCam.position);
     }
 }
